@@ -58,8 +58,8 @@ namespace Rendario.Applications.Perseus.Configuration.InputsProfiles
             Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
             var settingsSerializer = new DataContractSerializer(
                 typeof(InputsSettings),
-                null,
-                null,
+                (System.Xml.XmlDictionaryString)null,
+                (System.Xml.XmlDictionaryString)null,
                 knownTypes,
                 int.MaxValue,
                 false,

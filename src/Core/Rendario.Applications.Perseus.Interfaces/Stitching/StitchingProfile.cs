@@ -1,0 +1,13 @@
+namespace Rendario.Stitching.Types
+{
+    /// <summary>
+    /// The presets of the stitching.
+    /// </summary>
+    public enum StitchingProfile
+    {
+        Fast,
+        Balanced,
+        HighQuality,
+        Custom,
+    }
+}
