@@ -12,10 +12,10 @@ namespace Rendario.Applications.Perseus.Configuration
     public class ConfigurationService : IConfigurationService
     {
         private static readonly string PerseusEarlyAppDataPath = Path.Combine(
-            Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "RENDARIO\\Maps");
+            Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), LegacyMapsAppDataDir);
 
         private static readonly string Perseus320AppDataPath = Path.Combine(
-            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "RENDARIO\\Maps");
+            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), LegacyMapsAppDataDir);
 
         private const string MapsAppDataDir = "Brimerel Scientific Maps";
         private const string LegacyMapsAppDataDir = "RENDARIO\\Maps";
@@ -107,10 +107,10 @@ namespace Rendario.Applications.Perseus.Configuration
                     }
                     else
                     {
-                        var prv20AppPath = Path.Combine(PerseusEarlyAppDataPath, Perseus20AppDataFilename);
-                        if (File.Exists(prv20AppPath))
+                        var prev20Path = Path.Combine(PerseusEarlyAppDataPath, Perseus20AppDataFilename);
+                        if (File.Exists(prev20Path))
                         {
-                            previousPath = prv20AppPath;
+                            previousPath = prev20Path;
                         }
                     }
                 }
