@@ -249,7 +249,7 @@ namespace Rendario.Applications.Perseus.Configuration
         }
 
         /// <summary>
-        /// Gets or sets the sterchingProfile.
+        /// Gets or sets the stitching profile.
         /// </summary>
         public StitchingProfile StitchingPreset
         {
@@ -945,7 +945,7 @@ namespace Rendario.Applications.Perseus.Configuration
                 templatesHistory = new ObservableCollection<Guid>();
             }
 
-            if ((object)importedTemplateVersion == null)
+            if (importedTemplateVersion == null)
             {
                 importedTemplateVersion = new ObservableDictionary<Version, List<Guid>>();
             }
